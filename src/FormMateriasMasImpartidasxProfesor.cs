@@ -286,13 +286,13 @@ namespace MateriasMasImpartidasxProfesor
 
         /// <summary>
         /// Returns whole years and months from fecha_ingreso to fecha_retiro. The inputs are the
-        /// dd/mm/yyyy strings produced by CONVERT style 103 in the professor query, and
-        /// DateTime.Parse reads them with the current culture.
+        /// dd/mm/yyyy strings produced by CONVERT style 103 in the professor query, read day-first
+        /// whatever the machine's culture.
         /// </summary>
         private string calculaTiempoLaborado(string fecha_ingreso, string fecha_retiro)
         {
-            DateTime dI = DateTime.Parse(fecha_ingreso);
-            DateTime dF = DateTime.Parse(fecha_retiro);
+            DateTime dI = DateTime.ParseExact(fecha_ingreso, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+            DateTime dF = DateTime.ParseExact(fecha_retiro, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             // The anniversary day is clamped to the length of that month in the end year. For
             // example, an entry on 29 Feb compared against 2023 uses 28 Feb.
             int dia_cumple = Math.Min(dI.Day, DateTime.DaysInMonth(dF.Year, dI.Month));
