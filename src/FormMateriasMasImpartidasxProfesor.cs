@@ -132,14 +132,15 @@ namespace MateriasMasImpartidasxProfesor
                           new SqlParameter("@ciclo_inicial", CICLOS_INICILES.Rows[comboBoxINI.SelectedIndex]["clave_ciclo_escolar"].ToString() + periodo_ini),
                           new SqlParameter("@ciclo_final", CICLOS_FINALES.Rows[comboBoxFIN.SelectedIndex]["clave_ciclo_escolar"].ToString() + periodo_fin));
             // One parameter per professor key, so the IN list is built from parameter names and no
-            // values are concatenated into the SQL.
+            // values are concatenated into the SQL. With no professor in the range the list is NULL,
+            // which matches no row.
             List<SqlParameter> parametros_rpes = new List<SqlParameter>();
             for (int i = 0; i < rpes.Rows.Count; ++i)
             {
                 rpes_profesor += "@rpe" + i.ToString() + ", ";
                 parametros_rpes.Add(new SqlParameter("@rpe" + i.ToString(), rpes.Rows[i]["rpe_profesor"]));
             }
-            rpes_profesor = rpes_profesor.TrimEnd(' ', ',');
+            rpes_profesor = rpes_profesor.Length > 0 ? rpes_profesor.TrimEnd(' ', ',') : "NULL";
 
             consulta = " SELECT    TOP (100) PERCENT dbo.Profesores.fotografia, dbo.Profesores.rpe_profesor, dbo.Profesores.apellido_paterno, dbo.Profesores.apellido_materno, " +
                                     "       dbo.Profesores.nombre AS nombre_profesor, CONVERT(VARCHAR,ISNULL(dbo.ProfesoresDatosFacultad.fecha_ingreso, GETDATE()),103) AS fecha_ingreso, CONVERT(VARCHAR,ISNULL(dbo.ProfesoresDatosFacultad.fecha_retiro, GETDATE()),103) AS fecha_retiro, " +

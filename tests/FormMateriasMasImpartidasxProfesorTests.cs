@@ -56,6 +56,7 @@ namespace MateriasMasImpartidasxProfesor.Tests
             Historial(1, 11, "Mecánica", 1, 2, "Física");
             Historial(2, 20, "Programación", 1, 3, "Computación");
             Historial(3, 30, "Química", 1, 4, "Química");
+            Ejecuta("INSERT INTO dbo.ProfesoresActividades VALUES ('2023-2024', 'S1')");
             using (Form form = Abre())
             {
                 Campo<ComboBox>(form, "comboBoxINI").SelectedIndex = 2;
@@ -72,6 +73,12 @@ namespace MateriasMasImpartidasxProfesor.Tests
                 Assert.Equal(DBNull.Value, filas[2]["fotografia"]);
                 Assert.True(Campo<Panel>(form, "panelControles").Enabled);
                 Assert.False(Campo<PictureBox>(form, "pictureBoxESPERA").Visible);
+
+                // A range with no schedule rows, a term only in the activities table, empties the report.
+                Campo<ComboBox>(form, "comboBoxINI").SelectedIndex = 3;
+                Campo<ComboBox>(form, "comboBoxFIN").SelectedIndex = 3;
+                Assert.Empty(Mostrar(form));
+                Assert.True(Campo<Panel>(form, "panelControles").Enabled);
             }
         }
 
