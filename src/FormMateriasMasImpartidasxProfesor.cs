@@ -110,7 +110,7 @@ namespace MateriasMasImpartidasxProfesor
             string periodo_ini = CICLOS_INICILES.Rows[comboBoxINI.SelectedIndex]["periodo"].ToString();
             // Maps the term code to a digit so that cycle key plus digit sorts in term order as a
             // string: AN=0, S1=1, IV=2, S2=3, VE=4. For example, "2019-2020" with S1 compares as
-            // "2019-20201". The query at 102 applies the same mapping.
+            // "2019-20201". The rpe_profesor query below applies the same mapping.
             periodo_ini = periodo_ini == "S1" ? "1" : periodo_ini == "IV" ? "2" : periodo_ini == "S2" ? "3" : periodo_ini == "VE" ? "4" : "0";
             string periodo_fin = CICLOS_FINALES.Rows[comboBoxFIN.SelectedIndex]["periodo"].ToString();
             periodo_fin = periodo_fin == "S1" ? "1" : periodo_fin == "IV" ? "2" : periodo_fin == "S2" ? "3" : periodo_fin == "VE" ? "4" : "0";
@@ -190,8 +190,9 @@ namespace MateriasMasImpartidasxProfesor
 
         /// <summary>
         /// Splits a professor's subjects into the "most taught" list and sums the times taught per
-        /// subject area. Expects rows sorted by total_veces_impartida descending, as the query at
-        /// 137 returns them. n_materias must come in as -1, which marks "cutoff not found yet".
+        /// subject area. Expects rows sorted by total_veces_impartida descending, as the subject query in
+        /// timerInicia_Tick returns them. n_materias must come in as -1, which marks "cutoff not found
+        /// yet".
         /// </summary>
         private void calculaResumenAreas(DataTable materias, ref int n_materias, ref string area_predominante, ref string porcentaje_area_predominante, ref string participacion_otras_areas, ref string porcentaje_participacion_otras_areas)
         {
@@ -363,7 +364,7 @@ namespace MateriasMasImpartidasxProfesor
         }
         /// <summary>
         /// SqlDataAdapter.Fill adds rows to whatever the table already holds. Callers that reuse a
-        /// table clear it first, as at 299.
+        /// table clear it first, as comboBoxINI_SelectedIndexChanged does.
         /// </summary>
         private void consultaDatos(ref DataTable consulta, string txt_consulta, params SqlParameter[] parametros)
         {
