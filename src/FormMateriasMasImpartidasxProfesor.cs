@@ -206,19 +206,19 @@ namespace MateriasMasImpartidasxProfesor
                     // The cutoff is 30% of the most-taught subject's count, rounded up only when
                     // the fraction is over .5. For example, 7 * .3 = 2.1 gives 2, and 9 * .3 = 2.7
                     // gives 3.
-                    total_de_materias = (decimal)total_veces_impartida * .3M;
+                    total_de_materias = total_veces_impartida * .3M;
                     total_de_materias = total_de_materias - (int)total_de_materias > .5M ? (int)(total_de_materias + 1) : (int)total_de_materias;
                 }
                 // n_materias becomes the index of the first subject taught fewer times than the
                 // cutoff. Because the rows are sorted descending, every row from there on is below
                 // it too.
-                if (n_materias == -1 && total_veces_impartida < (int)total_de_materias)
+                if (n_materias == -1 && total_veces_impartida < total_de_materias)
                     n_materias = i;
                 total_de_materias_porcentaje += total_veces_impartida;
                 // Each entry is a string: a 3-digit count, then a 3-digit area key, then the area
                 // name. The key is padded here so the fixed-width parsing in actualizaListaResumen
                 // lines up.
-                actualizaListaResumen(materias.Rows[i]["clave_area"].ToString().ToString().PadLeft(3, '0'), materias.Rows[i]["nombre_area"].ToString(), total_veces_impartida, ref lresumen);
+                actualizaListaResumen(materias.Rows[i]["clave_area"].ToString().PadLeft(3, '0'), materias.Rows[i]["nombre_area"].ToString(), total_veces_impartida, ref lresumen);
             }
             // If no subject falls below the cutoff, every subject counts as most taught.
             if (n_materias == -1) n_materias = materias.Rows.Count;
@@ -302,13 +302,11 @@ namespace MateriasMasImpartidasxProfesor
             int resultado = dF.Year - dI.Year;
             resultado = dF < cumple ? resultado - 1 : resultado;
             int meses = dF.Day < cumple.Day ? 1 : 0;
-            int mesesaux;
             // If the anniversary in the end year is still ahead, the months count forward from the
             // previous anniversary, hence 12 minus the gap. One month comes off when the end day
             // has not reached the anniversary day.
             meses = cumple > dF ? 12 - (cumple.Month - dF.Month) - meses : dF.Month - cumple.Month - meses;
-            mesesaux = meses;
-            return resultado.ToString() + " años, " + mesesaux.ToString() + " meses";
+            return resultado.ToString() + " años, " + meses.ToString() + " meses";
         }
 
         /// <summary>
